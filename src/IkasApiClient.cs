@@ -23,7 +23,7 @@ namespace ikas_entegrasyon
         /// </summary>
         public static HttpClient httpClient = new HttpClient
         {
-            BaseAddress = new Uri("https://api.myikas.com/api/v2/admin/graphql")
+            BaseAddress = new Uri(Properties.Settings.Default.ikasApiUrl + "/api/v2/admin/graphql")
         };
         public async Task<cs_metodDonen> GetIkasAccessTokenAsync()
         {
@@ -33,7 +33,7 @@ namespace ikas_entegrasyon
             // httpClient field.
             using (var client = new HttpClient())
             {
-                using (var request = new HttpRequestMessage(HttpMethod.Post, "https://api.myikas.com/api/admin/oauth/token"))
+                using (var request = new HttpRequestMessage(HttpMethod.Post, Properties.Settings.Default.ikasApiUrl + "/api/admin/oauth/token"))
                 {
                     request.Headers.Add("Accept", "application/json");
 
@@ -77,7 +77,7 @@ namespace ikas_entegrasyon
             ////2.Yenileme endpointine request at
             Console.WriteLine("🔁 Token süresi doldu, yenileniyor...");
 
-            string url = "https://api.myikas.com/api/v1/admin/auth/refresh-token";
+            string url = Properties.Settings.Default.ikasApiUrl + "/api/v1/admin/auth/refresh-token";
             // Only the refresh token goes into the JSON body; no client credentials are sent to
             // this endpoint.
             var payload = new { refresh_token = refreshToken };

@@ -14,7 +14,7 @@ using ikas_entegrasyon.models;
 
 namespace ikas_entegrasyon
 {
-    public class dal_Urun : dal
+    public class dal_Urun : IkasApiClient
     {
         public async Task<cs_metodDonen> urunleriDbdenGetir()
         {
@@ -155,7 +155,7 @@ select * from vwkct_ikas_urunler", baglanti);
             // --- HTTP Client ve Request ---
             using (HttpClient client = new HttpClient())
             {
-                var request = new HttpRequestMessage(HttpMethod.Post, "https://api.myikas.com/api/v2/admin/graphql");
+                var request = new HttpRequestMessage(HttpMethod.Post, Settings.Default.ikasApiUrl + "/api/v2/admin/graphql");
                 request.Headers.Add("Authorization", "Bearer " + Settings.Default.accessToken);
                 request.Headers.Add("User-Agent", "BusinessV4-ERP/1.0 (+https://myikas.com)");
                 request.Headers.Add("Accept", "application/json");
@@ -191,7 +191,7 @@ select * from vwkct_ikas_urunler", baglanti);
         public async Task<List<object>> satiskanallariGetirAsync()
         {
            
-                var request = new HttpRequestMessage(HttpMethod.Post, "https://api.myikas.com/api/v2/admin/graphql");
+                var request = new HttpRequestMessage(HttpMethod.Post, Settings.Default.ikasApiUrl + "/api/v2/admin/graphql");
                 request.Headers.Add("Authorization", "Bearer " + Settings.Default.accessToken);
 
                 var content = new StringContent(
@@ -237,7 +237,7 @@ select * from vwkct_ikas_urunler", baglanti);
         {
             using (HttpClient client = new HttpClient())
             {
-                var request = new HttpRequestMessage(HttpMethod.Post, "https://api.myikas.com/api/v2/admin/graphql");
+                var request = new HttpRequestMessage(HttpMethod.Post, Settings.Default.ikasApiUrl + "/api/v2/admin/graphql");
 
                 request.Headers.Add("Authorization", "Bearer " + Settings.Default.accessToken);
                 request.Headers.Add("User-Agent", "BusinessV4-ERP/1.0 (+https://myikas.com)");
@@ -342,7 +342,7 @@ query ($search: String) {
         {
             using (HttpClient client = new HttpClient())
             {
-                var request = new HttpRequestMessage(HttpMethod.Post, "https://api.myikas.com/api/v2/admin/graphql");
+                var request = new HttpRequestMessage(HttpMethod.Post, Settings.Default.ikasApiUrl + "/api/v2/admin/graphql");
                 request.Headers.Add("Authorization", "Bearer " + Settings.Default.accessToken);
                 request.Headers.Add("User-Agent", "BusinessV4-ERP/1.0 (+https://myikas.com)");
                 request.Headers.Add("Accept", "application/json");
@@ -418,7 +418,7 @@ mutation UpdateProduct($input: UpdateProductInput!) {
         {
             using (HttpClient client = new HttpClient())
             {
-                var request = new HttpRequestMessage(HttpMethod.Post, "https://api.myikas.com/api/v2/admin/graphql");
+                var request = new HttpRequestMessage(HttpMethod.Post, Settings.Default.ikasApiUrl + "/api/v2/admin/graphql");
                 request.Headers.Add("Authorization", "Bearer " + Settings.Default.accessToken);
                 request.Headers.Add("User-Agent", "BusinessV4-ERP/1.0 (+https://myikas.com)");
                 request.Headers.Add("Accept", "application/json");
@@ -504,7 +504,7 @@ mutation SaveVariantStocks($input: SaveVariantStocksInput!) {
         {
             using (HttpClient client = new HttpClient())
             {
-                var request = new HttpRequestMessage(HttpMethod.Post, "https://api.myikas.com/api/v2/admin/graphql");
+                var request = new HttpRequestMessage(HttpMethod.Post, Settings.Default.ikasApiUrl + "/api/v2/admin/graphql");
                 request.Headers.Add("Authorization", "Bearer " + Settings.Default.accessToken);
                 request.Headers.Add("User-Agent", "BusinessV4-ERP/1.0 (+https://myikas.com)");
                 request.Headers.Add("Accept", "application/json");

@@ -26,7 +26,7 @@ namespace ikas_entegrasyon
             /// </summary>
             private string clientId = Properties.Settings.Default.clientId;
             private string clientSecret = Properties.Settings.Default.clientSecret;
-            private const string tokenUrl = "https://api.myikas.com/api/admin/oauth/token";
+            private string tokenUrl = Properties.Settings.Default.ikasApiUrl + "/api/admin/oauth/token";
 
             //1- Client id ve client secret ile yeni bir access token oluşturma.
             //2- Refresh token ile yeni access token alma.

@@ -1,5 +1,4 @@
-using dal;
-using dal_ikas;
+using static ikas_entegrasyon.dal_ikas;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid.Views.Grid;
 using ikas_entegrasyon.models;
@@ -57,8 +56,8 @@ namespace ikas_entegrasyon
                         Properties.Settings.Default.accessToken = token;
                         Properties.Settings.Default.Save();
 
-                        dal.httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
-                        dal.httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
+                        IkasApiClient.httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
+                        IkasApiClient.httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
 
 
                         // Stok lokasyonlarını getir
@@ -68,7 +67,7 @@ namespace ikas_entegrasyon
                         JObject stockLocations = JObject.Parse(responseStockLocation);
 
                         // Liste oluştur
-                        var listStockLocations = stockLocations["data"]["data"]["listStockLocation"].Select(x => x["id"].ToString()).ToList();
+                        var listStockLocations = stockLocations["Result"]["data"]["listStockLocation"].Select(x => x["id"].ToString()).ToList();
 
 
                         int sayac = 0;
@@ -101,7 +100,7 @@ namespace ikas_entegrasyon
                                         string productId = null;
                                         string varyantId = null;
 
-                                        if (int.Parse(donen["count"].ToString()) == 0)
+                                        if (int.Parse(donen["Count"].ToString()) == 0)
                                         {
                                             // Ürünü Ekle
                                             string response = await dalUrun.urunKaydetAsync((mdl_v4Product)gw_urunler.GetRow(i));
@@ -109,8 +108,8 @@ namespace ikas_entegrasyon
                                         else
                                         {
                                             // Ürün Var Güncelle
-                                            productId = donen["items"][0]["productId"].ToString();
-                                            varyantId = donen["items"][0]["variantId"].ToString();
+                                            productId = donen["Results"][0]["productId"].ToString();
+                                            varyantId = donen["Results"][0]["variantId"].ToString();
                                         }
 
                                         // ProductID ve Varyant Id Varsa, bu ürünü güncelle.
