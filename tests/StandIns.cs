@@ -29,11 +29,13 @@ namespace ikas_entegrasyon.Tests
             JObject seed = JObject.Parse(File.ReadAllText(Path.Combine(Root, "stubs", "ikas", "ikas.json")));
             Settings.Default["clientId"] = (string)seed["clientId"];
             Settings.Default["clientSecret"] = (string)seed["clientSecret"];
-            sqlServer = Start("SqlServer", $"{sqlPort} \"{Path.Combine(folder, "erp.db")}\" \"{Path.Combine(Root, "src", "sql", "vwkct_ikas_urunler.sql")}\" \"{Path.Combine(Root, "stubs", "SqlServer", "ornek_veri.sql")}\"", sqlPort);
+            Settings.Default.accessToken = Settings.Default.refreshToken = "";
+            sqlServer = Start("SqlServer", $"{sqlPort} \"{ErpDatabase}\" \"{Path.Combine(Root, "src", "sql", "vwkct_ikas_urunler.sql")}\" \"{Path.Combine(Root, "stubs", "SqlServer", "ornek_veri.sql")}\"", sqlPort);
             ikas = Start("ikas", $"{ikasPort} \"{IkasState}\"", ikasPort);
         }
 
         public string IkasState => Path.Combine(folder, "ikas.json");
+        public string ErpDatabase => Path.Combine(folder, "erp.db");
 
         public JObject IkasStateJson() => JObject.Parse(File.ReadAllText(IkasState));
 

@@ -230,12 +230,16 @@ namespace DevExpress.XtraGrid.Views.Grid
             using (RegistryKey key = Registry.CurrentUser.OpenSubKey(path))
             {
                 if (key == null) return;
-                var columns = Grid.Columns.Cast<DataGridViewColumn>().Where(c => key.GetValue(c.Name) != null)
-                    .Select(c => new { Column = c, Values = key.GetValue(c.Name).ToString().Split(',') })
-                    .OrderBy(x => int.Parse(x.Values[0])).ToList();
+                // The columns are added again in the saved order, rather than moved by DisplayIndex.
+                var columns = Grid.Columns.Cast<DataGridViewColumn>()
+                    .Select(c => new { Column = c, Values = key.GetValue(c.Name)?.ToString().Split(',') })
+                    .OrderBy(x => x.Values == null ? x.Column.DisplayIndex : int.Parse(x.Values[0])).ToList();
+                Grid.AutoGenerateColumns = false;
+                Grid.Columns.Clear();
                 foreach (var x in columns)
                 {
-                    x.Column.DisplayIndex = Math.Min(int.Parse(x.Values[0]), Grid.Columns.Count - 1);
+                    Grid.Columns.Add(x.Column);
+                    if (x.Values == null) continue;
                     if (Grid.AutoSizeColumnsMode == DataGridViewAutoSizeColumnsMode.None) x.Column.Width = int.Parse(x.Values[1]);
                     x.Column.Visible = bool.Parse(x.Values[2]);
                 }
