@@ -141,7 +141,13 @@ namespace DevExpress.XtraGrid.Views.Grid
         {
             if (!IsDataRow(rowHandle)) return;
             lock (selected) selected.Add(rowHandle);
-            GridControl.Grid.InvalidateRow(rowHandle);
+            ShowTick(rowHandle);
+        }
+
+        private void ShowTick(int rowHandle)
+        {
+            if (Grid.Columns.Contains(SecimSutunu) && rowHandle < Grid.Rows.Count)
+                Grid.Rows[rowHandle].Cells[SecimSutunu].Value = IsRowSelected(rowHandle);
         }
 
         private DataGridView Grid => GridControl.Grid;
@@ -188,17 +194,12 @@ namespace DevExpress.XtraGrid.Views.Grid
             }
             if (OptionsSelection.MultiSelect && OptionsSelection.MultiSelectMode == GridMultiSelectMode.CheckBoxRowSelect)
                 Grid.Columns.Insert(0, new DataGridViewCheckBoxColumn { Name = SecimSutunu, HeaderText = "", Width = OptionsSelection.CheckBoxSelectorColumnWidth, ReadOnly = true, Frozen = true });
+            for (int i = 0; i < Grid.Rows.Count; i++) ShowTick(i);
         }
 
         private void Grid_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
         {
-            if (e.RowIndex < 0) return;
-            if (Grid.Columns[e.ColumnIndex].Name == SecimSutunu)
-            {
-                e.Value = IsRowSelected(e.RowIndex);
-                e.FormattingApplied = true;
-            }
-            else if (e.Value is IEnumerable list && !(e.Value is string))
+            if (e.RowIndex >= 0 && e.Value is IEnumerable list && !(e.Value is string))
             {
                 // A list property (the variants) is shown as its items' values.
                 e.Value = string.Join("; ", list.Cast<object>().Select(x => string.Join(" ", x.GetType().GetProperties().Select(p => p.GetValue(x)))));
@@ -212,7 +213,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             if (e.Button == MouseButtons.Left && e.ColumnIndex >= 0 && Grid.Columns[e.ColumnIndex].Name == SecimSutunu)
             {
                 lock (selected) { if (!selected.Remove(e.RowIndex)) selected.Add(e.RowIndex); }
-                Grid.InvalidateRow(e.RowIndex);
+                ShowTick(e.RowIndex);
             }
             RowClick?.Invoke(this, new RowClickEventArgs(e, e.RowIndex));
         }
@@ -243,6 +244,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                     if (Grid.AutoSizeColumnsMode == DataGridViewAutoSizeColumnsMode.None) x.Column.Width = int.Parse(x.Values[1]);
                     x.Column.Visible = bool.Parse(x.Values[2]);
                 }
+                for (int i = 0; i < Grid.Rows.Count; i++) ShowTick(i);
             }
         }
     }
