@@ -108,8 +108,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 
     public class RowClickEventArgs : MouseEventArgs
     {
-        public RowClickEventArgs(MouseEventArgs e, int rowHandle) : base(e.Button, e.Clicks, e.X, e.Y, e.Delta) { RowHandle = rowHandle; }
-        public int RowHandle { get; }
+        public RowClickEventArgs(MouseEventArgs e) : base(e.Button, e.Clicks, e.X, e.Y, e.Delta) { }
     }
 
     public delegate void RowClickEventHandler(object sender, RowClickEventArgs e);
@@ -215,7 +214,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                 lock (selected) { if (!selected.Remove(e.RowIndex)) selected.Add(e.RowIndex); }
                 ShowTick(e.RowIndex);
             }
-            RowClick?.Invoke(this, new RowClickEventArgs(e, e.RowIndex));
+            RowClick?.Invoke(this, new RowClickEventArgs(e));
         }
 
         /// <summary>Writes each column's order, width and visibility as a value of HKCU\path.</summary>
