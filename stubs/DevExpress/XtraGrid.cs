@@ -184,15 +184,17 @@ namespace DevExpress.XtraGrid.Views.Grid
             Grid.Columns.Clear();
             Grid.AutoGenerateColumns = true;
             Grid.DataSource = items;
-            if (items.Count > 0 || items.GetType().IsGenericType)
-            {
-                Type itemType = items.GetType().IsGenericType ? items.GetType().GetGenericArguments()[0] : items[0].GetType();
-                foreach (var property in itemType.GetProperties().Where(p => p.PropertyType != typeof(string) && typeof(IEnumerable).IsAssignableFrom(p.PropertyType)))
-                    if (!Grid.Columns.Contains(property.Name))
-                        Grid.Columns.Add(new DataGridViewTextBoxColumn { Name = property.Name, HeaderText = property.Name, DataPropertyName = property.Name });
-            }
+            // The plain grid makes no column for a list property (the variants): add it.
+            foreach (var property in ListBindingHelper.GetListItemType(items).GetProperties().Where(p => p.PropertyType != typeof(string) && typeof(IEnumerable).IsAssignableFrom(p.PropertyType)))
+                if (!Grid.Columns.Contains(property.Name))
+                    Grid.Columns.Add(new DataGridViewTextBoxColumn { Name = property.Name, HeaderText = property.Name, DataPropertyName = property.Name });
             if (OptionsSelection.MultiSelect && OptionsSelection.MultiSelectMode == GridMultiSelectMode.CheckBoxRowSelect)
                 Grid.Columns.Insert(0, new DataGridViewCheckBoxColumn { Name = SecimSutunu, HeaderText = "", Width = OptionsSelection.CheckBoxSelectorColumnWidth, ReadOnly = true, Frozen = true });
+            ShowTicks();
+        }
+
+        private void ShowTicks()
+        {
             for (int i = 0; i < Grid.Rows.Count; i++) ShowTick(i);
         }
 
@@ -243,7 +245,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                     if (Grid.AutoSizeColumnsMode == DataGridViewAutoSizeColumnsMode.None) x.Column.Width = int.Parse(x.Values[1]);
                     x.Column.Visible = bool.Parse(x.Values[2]);
                 }
-                for (int i = 0; i < Grid.Rows.Count; i++) ShowTick(i);
+                ShowTicks();
             }
         }
     }

@@ -167,7 +167,8 @@ static class Tds
                     WriteDone(t, 0x11, Math.Max(reader.RecordsAffected, 0));
                     continue;
                 }
-                var columns = Enumerable.Range(0, reader.FieldCount).Select(i => Column.From(reader.GetName(i), DeclaredType(db, reader, i), reader.GetFieldType(i))).ToList();
+                var schema = reader.GetSchemaTable();
+                var columns = Enumerable.Range(0, reader.FieldCount).Select(i => Column.From(reader.GetName(i), DeclaredType(db, schema.Rows[i], reader.GetDataTypeName(i)), reader.GetFieldType(i))).ToList();
                 t.Write((byte)0x81);
                 t.Write((ushort)columns.Count);
                 columns.ForEach(c => c.WriteMetadata(t));
@@ -192,14 +193,13 @@ static class Tds
     }
 
     /// <summary>The column's type as declared in its table, with its precision and scale.</summary>
-    static string DeclaredType(SqliteConnection db, SqliteDataReader reader, int i)
+    static string DeclaredType(SqliteConnection db, System.Data.DataRow column, string dataTypeName)
     {
-        var column = reader.GetSchemaTable().Rows[i];
         using var command = db.CreateCommand();
         command.CommandText = "SELECT type FROM pragma_table_info($table) WHERE name = $column";
         command.Parameters.AddWithValue("$table", column["BaseTableName"]);
         command.Parameters.AddWithValue("$column", column["BaseColumnName"]);
-        return command.ExecuteScalar() as string ?? reader.GetDataTypeName(i);
+        return command.ExecuteScalar() as string ?? dataTypeName;
     }
 }
 
