@@ -98,39 +98,44 @@ select * from vwkct_ikas_urunler", baglanti);
             input.description = _mdlV4Product.uzunNot;
             input.brand.name = _mdlV4Product.marka;
             input.salesChannels = await satiskanallariGetirAsync();
-            input.variants = new ExpandoObject();
-            input.variants.weight = null;
-            input.variants.unit = null;
-            input.variants.sku = _mdlV4Product.varyantlar[0].barkod;
-            input.variants.sellIfOutOfStock = null;
-            input.variants.isActive = true;
-            input.variants.images = new List<object>();
-            input.variants.hsCode = null;
-            input.variants.barcodeList = new List<dynamic>
+            input.variants = new List<dynamic>();
+            foreach (varyant varyantItem in _mdlV4Product.varyantlar)
             {
-                new ExpandoObject()
-            };
-            input.variants.barcodeList[0] = _mdlV4Product.varyantlar[0].barkod;
-            input.variants.variantValues = new List<dynamic>
-            {
-                new ExpandoObject(),
-                new ExpandoObject()
-            };
-            input.variants.variantValues[0].selectionType = null;
-            input.variants.variantValues[0].variantTypeName = "Renk";
-            input.variants.variantValues[0].variantValueName = _mdlV4Product.varyantlar[0].renkAciklama;
-            input.variants.variantValues[1].selectionType = null;
-            input.variants.variantValues[1].variantTypeName = "Boyut";
-            input.variants.variantValues[1].variantValueName = _mdlV4Product.varyantlar[0].bedenKodu;
-            input.variants.prices = new List<dynamic>
-            {
-                new ExpandoObject()
-            };
-            input.variants.prices[0].priceListId = null;
-            input.variants.prices[0].sellPrice = _mdlV4Product.satisFiyati;
-            input.variants.prices[0].discountPrice = _mdlV4Product.indirimliSatisFiyati;
-            input.variants.prices[0].currency = null;
-            input.variants.prices[0].buyPrice = null;
+                dynamic variant = new ExpandoObject();
+                variant.weight = null;
+                variant.unit = null;
+                variant.sku = varyantItem.barkod;
+                variant.sellIfOutOfStock = null;
+                variant.isActive = true;
+                variant.images = new List<object>();
+                variant.hsCode = null;
+                variant.barcodeList = new List<dynamic>
+                {
+                    new ExpandoObject()
+                };
+                variant.barcodeList[0] = varyantItem.barkod;
+                variant.variantValues = new List<dynamic>
+                {
+                    new ExpandoObject(),
+                    new ExpandoObject()
+                };
+                variant.variantValues[0].selectionType = null;
+                variant.variantValues[0].variantTypeName = "Renk";
+                variant.variantValues[0].variantValueName = varyantItem.renkAciklama;
+                variant.variantValues[1].selectionType = null;
+                variant.variantValues[1].variantTypeName = "Boyut";
+                variant.variantValues[1].variantValueName = varyantItem.bedenKodu;
+                variant.prices = new List<dynamic>
+                {
+                    new ExpandoObject()
+                };
+                variant.prices[0].priceListId = null;
+                variant.prices[0].sellPrice = _mdlV4Product.satisFiyati;
+                variant.prices[0].discountPrice = _mdlV4Product.indirimliSatisFiyati;
+                variant.prices[0].currency = null;
+                variant.prices[0].buyPrice = null;
+                input.variants.Add(variant);
+            }
 
             //GraphQL sorgusu
             string query = @"mutation ($input: CreateProductInput!) {
@@ -224,7 +229,7 @@ select * from vwkct_ikas_urunler", baglanti);
                 }
                 else
                 {
-                    Console.WriteLine($"Hata: {data.errors?[0]?.message}");
+                    throw new Exception($"Satış kanalları alınamadı: {data.errors?[0]?.message}");
                 }
 
             return salesChannels;
@@ -362,7 +367,7 @@ mutation UpdateProduct($input: UpdateProductInput!) {
                     input = new
                     {
                         id = _productId,
-                        description = _mdlv4Product.urunAciklama,
+                        description = _mdlv4Product.uzunNot,
                         shortDescription = _mdlv4Product.uzunNot, 
                         variants = new List<object>
                         {

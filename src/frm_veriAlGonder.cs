@@ -57,6 +57,7 @@ namespace ikas_entegrasyon
                         Properties.Settings.Default.Save();
 
                         IkasApiClient.httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
+                        IkasApiClient.httpClient.DefaultRequestHeaders.Accept.Clear();
                         IkasApiClient.httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
 
 
@@ -102,10 +103,11 @@ namespace ikas_entegrasyon
 
                                         if (int.Parse(donen["Count"].ToString()) == 0)
                                         {
-                                            // Ürünü Ekle
+                                            // Ürünü bütün varyantlarıyla ekle, bu varyantın id lerini barkoddan yeniden al
                                             string response = await dalUrun.urunKaydetAsync((mdl_v4Product)gw_urunler.GetRow(i));
+                                            donen = JObject.Parse(await dalUrun.urunBarkodKayitliMiKontrol(varyantItem.barkod));
                                         }
-                                        else
+                                        if (int.Parse(donen["Count"].ToString()) > 0)
                                         {
                                             // Ürün Var Güncelle
                                             productId = donen["Results"][0]["productId"].ToString();
@@ -150,11 +152,16 @@ namespace ikas_entegrasyon
                         {
                             lytCntrl_marquee_durum.Visibility = DevExpress.XtraLayout.Utils.LayoutVisibility.Never;
                             btn_urunleriGonder.Enabled = true;
+                            DevExpress.XtraEditors.XtraMessageBox.Show("Access Token Alınamadı: " );
                         }));
-                        DevExpress.XtraEditors.XtraMessageBox.Show("Access Token Alınamadı: " );
                     }
 
-                });
+                }).ContinueWith(t => this.Invoke(new Action(() =>
+                {
+                    lytCntrl_marquee_durum.Visibility = DevExpress.XtraLayout.Utils.LayoutVisibility.Never;
+                    btn_urunleriGonder.Enabled = true;
+                    DevExpress.XtraEditors.XtraMessageBox.Show("Ürünler Gönderilemedi: " + t.Exception.GetBaseException().Message);
+                })), TaskContinuationOptions.OnlyOnFaulted);
             }
             else
             {

@@ -114,7 +114,7 @@ namespace ikas_entegrasyon.Tests
             marquee.TextChanged += (s, e) => texts.Add(marquee.Text);
             foreach (int row in rows) Field<GridView>(form, "gw_urunler").SelectRow(row);
             button.PerformClick();
-            WaitFor(() => !button.Enabled);
+            WaitFor(() => texts.Count > 0);
             WaitFor(() => button.Enabled && !marquee.Visible, 60);
             return texts;
         }
@@ -136,29 +136,46 @@ namespace ikas_entegrasyon.Tests
             JObject state;
             using (var form = Open())
             {
-                List<string> texts = Send(form, 1, 2);
-                Assert.Equal(new[] { "Ürünler İkaS'a Gönderiliyor...", " 1 / 2 Aktarılıyor...", " 2 / 2 Aktarılıyor..." }, texts);
+                List<string> texts = Send(form, 0, 1, 2);
+                Assert.Equal(new[] { "Ürünler İkaS'a Gönderiliyor...", " 1 / 3 Aktarılıyor...", " 2 / 3 Aktarılıyor...", " 3 / 3 Aktarılıyor..." }, texts);
             }
             state = standIns.IkasStateJson();
             string dafChannel = (string)state["salesChannels"].First(c => ((string)c["name"]).ToLower().Contains("daf"))["id"];
             var products = state["products"].ToList();
-            Assert.Equal(new[] { "Kapüşonlu Sweatshirt", "Kanvas Çanta" }, products.Select(p => (string)p["name"]));
+            Assert.Equal(new[] { "Pamuklu Tişört", "Kapüşonlu Sweatshirt", "Kanvas Çanta" }, products.Select(p => (string)p["name"]));
             Assert.All(products, p => Assert.Equal(new[] { dafChannel }, p["salesChannels"].Select(c => (string)c["id"])));
-            Assert.Equal("8690000000021", (string)products[0]["variants"].Single()["barcodeList"].Single());
-            Assert.Equal(649m, (decimal)products[0]["variants"].Single()["prices"].Single()["sellPrice"]);
+            Assert.Equal(new[] { "8690000000011", "8690000000012", "8690000000013" }, products[0]["variants"].Select(v => (string)v["barcodeList"].Single()));
+            Assert.Equal(new[] { 12, 8, 5 }, products[0]["variants"].Select(v => (int)v["stocks"].Single()["stockCount"]));
+            Assert.Equal(649m, (decimal)products[1]["variants"].Single()["prices"].Single()["sellPrice"]);
 
             ChangeErpRow(standIns.ErpDatabase, "8690000000021", 700m, 7);
             using (var form = Open())
                 Send(form, 1);
             state = standIns.IkasStateJson();
             JToken product = state["products"].Single(p => (string)p["name"] == "Kapüşonlu Sweatshirt");
-            Assert.Equal(2, state["products"].Count());
+            Assert.Equal(3, state["products"].Count());
+            Assert.Equal("Şardonlu kumaş.", (string)product["description"]);
             Assert.Equal("Şardonlu kumaş.", (string)product["shortDescription"]);
             JToken variant = product["variants"].Single();
             Assert.Equal(700m, (decimal)variant["prices"].Single()["sellPrice"]);
             Assert.Equal(599m, (decimal)variant["prices"].Single()["discountPrice"]);
             Assert.Equal((string)state["stockLocations"][0]["id"], (string)variant["stocks"].Single()["stockLocationId"]);
             Assert.Equal(7, (int)variant["stocks"].Single()["stockCount"]);
+
+            // With ikas out of reach the send ends with a message and the button comes back.
+            string ikasApiUrl = Settings.Default.ikasApiUrl;
+            Settings.Default["ikasApiUrl"] = "http://127.0.0.1:1";
+            var messages = new List<string>();
+            var closer = new System.Windows.Forms.Timer { Interval = 100 };
+            closer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => !(f is frm_veriAlGonder)).ToList().ForEach(f => { messages.Add(f.GetType().Name); f.Close(); });
+            try
+            {
+                closer.Start();
+                using (var form = Open())
+                    Send(form, 1);
+                Assert.Single(messages);
+            }
+            finally { closer.Dispose(); Settings.Default["ikasApiUrl"] = ikasApiUrl; }
         }
 
         [Fact]
