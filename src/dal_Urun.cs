@@ -111,9 +111,8 @@ select * from vwkct_ikas_urunler", baglanti);
                 variant.hsCode = null;
                 variant.barcodeList = new List<dynamic>
                 {
-                    new ExpandoObject()
+                    varyantItem.barkod
                 };
-                variant.barcodeList[0] = varyantItem.barkod;
                 variant.variantValues = new List<dynamic>
                 {
                     new ExpandoObject(),
@@ -479,24 +478,20 @@ mutation SaveVariantStocks($input: SaveVariantStocksInput!) {
 
                 if (!response.IsSuccessStatusCode)
                 {
-                    string sonuc = JsonConvert.SerializeObject(new
+                    return JsonConvert.SerializeObject(new
                     {
                         Success = false,
                         StatusCode = (int)response.StatusCode,
                         Error = responseText
                     }, Newtonsoft.Json.Formatting.Indented);
-
-                    return sonuc;
                 }
                 else
                 {
-                    string sonuc = JsonConvert.SerializeObject(new
+                    return JsonConvert.SerializeObject(new
                     {
                         Success = true,
                         Result = JsonConvert.DeserializeObject(responseText)
                     }, Newtonsoft.Json.Formatting.Indented);
-
-                    return sonuc;
 
                 }
 

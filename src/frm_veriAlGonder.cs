@@ -104,7 +104,7 @@ namespace ikas_entegrasyon
                                         if (int.Parse(donen["Count"].ToString()) == 0)
                                         {
                                             // Ürünü bütün varyantlarıyla ekle, bu varyantın id lerini barkoddan yeniden al
-                                            string response = await dalUrun.urunKaydetAsync((mdl_v4Product)gw_urunler.GetRow(i));
+                                            await dalUrun.urunKaydetAsync(product);
                                             donen = JObject.Parse(await dalUrun.urunBarkodKayitliMiKontrol(varyantItem.barkod));
                                         }
                                         if (int.Parse(donen["Count"].ToString()) > 0)
@@ -283,10 +283,6 @@ namespace ikas_entegrasyon
         {
           
             dalUrun.satiskanallariGetirAsync();
-
-
-
-            object dao = new object();
         }
 
         protected override void Dispose(bool disposing)
