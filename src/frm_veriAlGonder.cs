@@ -261,11 +261,11 @@ namespace ikas_entegrasyon
             try
             {
                 RegistryKey myKey = Registry.CurrentUser.CreateSubKey("ikas_entegrasyon");
-                var valu = myKey.GetValue("seciliSatirlar")?.ToString();
+                var seciliSatirlar = myKey.GetValue("seciliSatirlar")?.ToString();
                 myKey.Close();
-                if (valu != null)
+                if (seciliSatirlar != null)
                 {
-                    var array = valu.Split(',').Select(x => int.Parse(x)).ToArray();
+                    var array = seciliSatirlar.Split(',').Select(x => int.Parse(x)).ToArray();
 
                     foreach (var item in array)
                     {
